@@ -20,13 +20,12 @@ public class MoneyController : MonoBehaviour {
 
 
 	/// <summary>
-	/// ammount is signed and added, so costs come in negative. Money 50 with -30 leaves 20. -60 is
-	/// refused.
+	/// ammount is a positive cost and is taken off. Money 50 with 30 leaves 20. 60 is refused.
 	/// </summary>
 	public static bool TakeOffMoney(int ammount) {
 
 		if (CheckMoney (ammount)) {
-			money += ammount;
+			money -= ammount;
 
 			UpdateMoneyGui ();
             return true;
@@ -44,7 +43,7 @@ public class MoneyController : MonoBehaviour {
 	}
     public static bool CheckMoney(int ammount) {
 
-		if( money + ammount >= 0 ) {
+		if( money - ammount >= 0 ) {
 			return true;
 		} else {
 			return false;

@@ -117,7 +117,7 @@ public class SaveFile{
 
 	public static void SetEffectMute(int effectMute)
 	{
-		PlayerPrefs.SetFloat("EffectVolume",effectMute);
+		PlayerPrefs.SetInt("EffectMute",effectMute);
 	}
 
 	public static bool IsMusicMute()
