@@ -117,7 +117,10 @@ public static class Scenes
 	{
 		MenuMusic();
 		Transform canvas = Ui("Canvas", null).transform;
-		Ui("Background", canvas, typeof(Image), typeof(ParalaxGyro)).GetComponent<ParalaxGyro>().rect = true;
+		var paralax = Ui("Background", canvas, typeof(Image), typeof(ParalaxGyro)).GetComponent<ParalaxGyro>();
+		paralax.rect = true;
+		paralax.intense = 10;
+		paralax.moveSpeed = 5;
 		Ui("Version", canvas, typeof(Text), typeof(VersionMark));
 
 		var s = Ui("Settings", canvas, typeof(Animator), typeof(AudioSource), typeof(Settings), typeof(AnimationEvents));
