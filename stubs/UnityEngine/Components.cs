@@ -15,7 +15,6 @@ namespace UnityEngine
         public Material(Material source) : this(source.name) { foreach (var c in source.colors) colors[c.Key] = c.Value; }
         public void SetColor(string propertyName, Color color) => colors[propertyName] = color;
         public Color GetColor(string propertyName) => colors.TryGetValue(propertyName, out Color c) ? c : new Color(0, 0, 0, 0);
-        public Color color { get => GetColor("_Color"); set => SetColor("_Color", value); }
     }
 
     public class Renderer : Component
@@ -119,7 +118,6 @@ namespace UnityEngine
         public float duration = 1;
         public bool isPlaying { get; private set; }
         public void Play() => isPlaying = true;
-        public void Stop() => isPlaying = false;
     }
 
     public struct AnimatorStateInfo
@@ -132,10 +130,9 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         public readonly List<string> triggers = new List<string>();
-        readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
+        public readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
         public void SetTrigger(string name) => triggers.Add(name);
         public void SetBool(string name, bool value) => bools[name] = value;
-        public bool GetBool(string name) => bools.TryGetValue(name, out bool b) && b;
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo();
     }
 

@@ -66,9 +66,9 @@ namespace UnityEngine
                 if (!c.owner.gameObject.activeInHierarchy) c.done = true;
         }
 
-        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string name)
+        internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine)
         {
-            var coroutine = new Coroutine { owner = owner, methodName = name, startedFrame = frame };
+            var coroutine = new Coroutine { owner = owner, startedFrame = frame };
             if (!owner.gameObject.activeInHierarchy)
             {
                 Debug.Log("Coroutine couldn't be started because the game object '" + owner.name + "' is inactive!");
@@ -164,12 +164,12 @@ namespace UnityEngine
             return copy;
         }
 
-        /// <summary>Engine components keep all their state; scripts keep their public and [SerializeField] fields.</summary>
+        /// <summary>Engine components keep all their state; scripts keep their public fields.</summary>
         static void CopyFields(Component from, Component to, Dictionary<Object, Object> map)
         {
             for (Type t = from.GetType(); t != typeof(Component); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
-                    if (!f.IsNotSerialized && (t.Assembly == typeof(Engine).Assembly || f.IsPublic || f.IsDefined(typeof(SerializeField))))
+                    if (!f.IsNotSerialized && (t.Assembly == typeof(Engine).Assembly || f.IsPublic))
                         f.SetValue(to, Remap(f.GetValue(from), map));
         }
 
@@ -284,10 +284,6 @@ namespace UnityEngine
             pendingLoad = null; building = 0; fixedTime = 0; activeScene = default;
         }
     }
-
-    /// <summary>Marks a private field of a script as kept by Instantiate, as Unity's serializer does.</summary>
-    [AttributeUsage(AttributeTargets.Field)]
-    public sealed class SerializeField : Attribute { }
 
     /// <summary>The host program's part: what the engine's editor, scene files and player loop would do.</summary>
     public static class Host

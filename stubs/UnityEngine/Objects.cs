@@ -56,7 +56,6 @@ namespace UnityEngine
             foreach (Type type in components) if (type != typeof(RectTransform)) AddComponent(type);
         }
 
-        public GameObject gameObject => this;
         public bool activeSelf => activeSelfValue;
         public bool activeInHierarchy => activeSelfValue && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
@@ -123,7 +122,7 @@ namespace UnityEngine
         internal override bool IsDestroyed => destroyed || gameObject == null;
         public Transform transform => gameObject.transform;
         public override string name { get => gameObject.name; set => gameObject.name = value; }
-        public string tag { get => gameObject.tag; set => gameObject.tag = value; }
+        public string tag => gameObject.tag;
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => gameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => gameObject.GetComponentsInChildren<T>(includeInactive);
@@ -139,7 +138,6 @@ namespace UnityEngine
     public class Coroutine
     {
         internal MonoBehaviour owner;
-        internal string methodName;
         internal readonly Stack<IEnumerator> routine = new Stack<IEnumerator>();
         internal float resumeAt;
         internal int startedFrame;
@@ -156,17 +154,13 @@ namespace UnityEngine
     {
         [NonSerialized] internal bool awoken, started;
 
-        public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine, null);
+        public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
         public Coroutine StartCoroutine(string methodName, object value = null) =>
             Engine.StartCoroutine(this, (IEnumerator)Engine.Method(GetType(), methodName)
-                .Invoke(this, value == null ? null : new[] { value }), methodName);
-        public void StopCoroutine(string methodName) =>
-            Engine.coroutines.ForEach(c => { if (c.owner == this && c.methodName == methodName) c.done = true; });
-        public void StopAllCoroutines() => Engine.coroutines.ForEach(c => { if (c.owner == this) c.done = true; });
+                .Invoke(this, value == null ? null : new[] { value }));
 
         /// <summary>Calls the method of that name after time seconds of scaled time.</summary>
         public void Invoke(string methodName, float time) => Engine.invokes.Add((this, methodName, Time.time + time));
-        public void CancelInvoke() => Engine.invokes.RemoveAll(i => i.owner == this);
     }
 
     public class Transform : Component
@@ -191,8 +185,7 @@ namespace UnityEngine
                 rotation = worldRotation;
             }
         }
-        public Transform root => parentValue == null ? this : parentValue.root;
-        public int childCount => children.Count;
+        internal Transform root => parentValue == null ? this : parentValue.root;
         public Transform GetChild(int index) => children[index];
 
         public Vector3 position
@@ -205,8 +198,7 @@ namespace UnityEngine
             get => parentValue == null ? localRotation : parentValue.rotation * localRotation;
             set => localRotation = parentValue == null ? value : Quaternion.Inverse(parentValue.rotation) * value;
         }
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-        public Vector3 lossyScale => parentValue == null ? localScale : Vector3.Scale(parentValue.lossyScale, localScale);
+        public Vector3 eulerAngles => rotation.eulerAngles;
 
         public Vector3 TransformPoint(Vector3 point)
         {

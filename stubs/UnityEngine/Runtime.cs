@@ -14,7 +14,7 @@ namespace UnityEngine
         public static float deltaTime { get; internal set; }
         public static float timeSinceLevelLoad { get; internal set; }
         public static float timeScale { get; set; } = 1;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
+        public static float fixedDeltaTime => 0.02f;
         internal static float unscaledTime;
     }
 
