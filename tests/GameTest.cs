@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using GooglePlayGames;
 using UnityEngine;
 using Xunit;
 
@@ -24,4 +25,24 @@ public abstract class GameTest : IDisposable
     }
 
     public void Dispose() => Directory.Delete(folder, true);
+
+    /// <summary>Signs in to Play Games as GameStart does.</summary>
+    protected static void SignIn()
+    {
+        Environment.SetEnvironmentVariable("PLAYGAMES_PLAYER", "Tester");
+        PlayGamesPlatform.InitializeInstance(null);
+        PlayGamesPlatform.Activate();
+        Social.localUser.Authenticate(success => { });
+    }
+
+    /// <summary>What the stand-ins write while the action runs: the Android bridge, the vibration, the services' screens.</summary>
+    protected static string Output(Action action)
+    {
+        TextWriter console = Console.Out;
+        var output = new StringWriter();
+        Console.SetOut(output);
+        try { action(); }
+        finally { Console.SetOut(console); }
+        return output.ToString();
+    }
 }

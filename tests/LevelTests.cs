@@ -52,18 +52,8 @@ public class LevelTests : GameTest
         return done();
     }
 
-    static string Log(Action action)
-    {
-        TextWriter console = Console.Out;
-        var log = new StringWriter();
-        Console.SetOut(log);
-        try { action(); }
-        finally { Console.SetOut(console); }
-        return log.ToString();
-    }
-
     /// <summary>Signs in as the game does behind the genuine check, which brings the main menu.</summary>
-    static void SignIn()
+    static void SignInAtStart()
     {
         Environment.SetEnvironmentVariable("PLAYGAMES_PLAYER", "Tester");
         SceneManager.LoadScene(0);
@@ -275,7 +265,7 @@ public class LevelTests : GameTest
     [Fact]
     public void AnEndlessRunEndsInSlowMotionWithItsScoreSavedAndShown()
     {
-        SignIn();
+        SignInAtStart();
         EndEndless();
         EndPanel end = Scenes.endPanel;
         Assert.InRange(Time.timeScale, 0.01f, 0.99f);
@@ -311,7 +301,7 @@ public class LevelTests : GameTest
     {
         EndEndless();
         Share share = Scenes.endPanel.GetComponent<Share>();
-        string log = Log(() =>
+        string log = Output(() =>
         {
             Press(Named("Share").GetComponent<Button>());
             share.ShareFb();
@@ -330,11 +320,11 @@ public class LevelTests : GameTest
     [Fact]
     public void TheLevelSelectReportsStageAndMedalAchievementsWhenSignedIn()
     {
-        SignIn();
+        SignInAtStart();
         SaveManager.ReleaseNextLevel(16);
         for (int level = 11; level <= 16; level++) SaveManager.SetMedal(level, 3);
         Press(Scenes.levelsButton);
-        string log = Log(Social.ShowAchievementsUI);
+        string log = Output(Social.ShowAchievementsUI);
         foreach (string id in new[] { "STAGE1_COMPLETE", "STAGE1_BRONZE", "STAGE1_SILVER" })
             Assert.Contains("ACHIEVEMENT_ID_" + id + ": 100%", log);
     }

@@ -2,20 +2,11 @@ using System;
 using System.IO;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
-using GooglePlayGames;
 using UnityEngine;
 using Xunit;
 
 public class SaveManagerTests : GameTest
 {
-    static void SignIn()
-    {
-        Environment.SetEnvironmentVariable("PLAYGAMES_PLAYER", "Tester");
-        PlayGamesPlatform.InitializeInstance(null);
-        PlayGamesPlatform.Activate();
-        Social.localUser.Authenticate(success => { });
-    }
-
     /// <summary>A new phone: the preferences are gone, the cloud save is still there.</summary>
     static void NewPhone()
     {

@@ -1,23 +1,13 @@
 using System;
-using System.IO;
 using System.Linq;
-using GooglePlayGames;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>What the start-up and menu tests share: signing in, opening scenes, pressing buttons, reading the log.</summary>
+/// <summary>What the start-up and menu tests share: opening scenes, finding buttons, tapping.</summary>
 public abstract class MenuTest : GameTest
 {
-    protected static void SignIn()
-    {
-        Environment.SetEnvironmentVariable("PLAYGAMES_PLAYER", "Tester");
-        PlayGamesPlatform.InitializeInstance(null);
-        PlayGamesPlatform.Activate();
-        Social.localUser.Authenticate(success => { });
-    }
-
     protected static void Open(int scene)
     {
         SceneManager.LoadScene(scene);
@@ -34,17 +24,6 @@ public abstract class MenuTest : GameTest
         Host.Frames(2);
         Host.Pointer(new Vector3(960, 540, 0), false);
         Host.Frames(2);
-    }
-
-    /// <summary>What the stand-ins write while the action runs: the Android dialog, the vibration, the services' screens.</summary>
-    protected static string Output(Action action)
-    {
-        TextWriter console = Console.Out;
-        var output = new StringWriter();
-        Console.SetOut(output);
-        try { action(); }
-        finally { Console.SetOut(console); }
-        return output.ToString();
     }
 }
 
