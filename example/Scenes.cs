@@ -203,6 +203,7 @@ public static class Scenes
 	{
 		var b = g.AddComponent<BaseLight>();
 		b.lights = Enumerable.Range(0, count).Select(i => Obj("Light" + i, g.transform, typeof(Light)).GetComponent<Light>()).ToArray();
+		foreach (Light l in b.lights) l.enabled = false;
 		b.glows = b.lights.Select(l => (Renderer)Look<MeshRenderer>(l.gameObject, "Glow")).ToArray();
 		b.flickerTimes = 3;
 		b.flickerTime = 0.1f;
@@ -367,6 +368,7 @@ public static class Scenes
 			p.transform.rotation = Quaternion.Euler(0, i == 0 ? 270 : 90, 0);
 			points[i] = p.GetComponent<SpawnPoint>();
 			var warning = Obj("Warning", p.transform, typeof(SpriteRenderer), typeof(Warning)).GetComponent<Warning>();
+			warning.GetComponent<SpriteRenderer>().enabled = false;
 			warning.warningSprites = Sprites("Orange", "Blue", "Yellow", "Pink", "Green", "Red");
 			warning.durationFlick = 0.2f;
 			warning.flickerTimes = 3;
@@ -422,7 +424,7 @@ public static class Scenes
 		e.losePart = Ui("Lose", ep.transform);
 		e.pausePart = Ui("Pause", ep.transform);
 		e.scoreText = Label(ep.transform, "Score");
-		e.newHighscoreMark = Ui("NewHighscore", ep.transform, typeof(Image));
+		e.newHighscoreMark = Off(Ui("NewHighscore", ep.transform, typeof(Image)));
 		e.medal = Ui("Medal", e.levelPart.transform, typeof(Image)).GetComponent<Image>();
 		e.nextLevelButton = Btn(e.levelPart.transform, "Next", e.NextLevel).gameObject;
 		e.pauseText = Label(e.pausePart.transform, "Text");
