@@ -116,8 +116,8 @@ namespace UnityEngine
     public class ParticleSystem : Component
     {
         public float duration = 1;
-        public bool isPlaying { get; private set; }
-        public void Play() => isPlaying = true;
+        /// <summary>Nothing is drawn: playing changes nothing.</summary>
+        public void Play() { }
     }
 
     public struct AnimatorStateInfo

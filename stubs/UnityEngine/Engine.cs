@@ -291,11 +291,11 @@ namespace UnityEngine
         /// <summary>Seconds of one frame; one fixed step a frame at the default fixed step.</summary>
         public const float FrameTime = 0.02f;
 
-        /// <summary>Registers the builder of a scene, by build index and name.</summary>
+        /// <summary>Registers the builder of a scene, by build index (-1 for none) and name.</summary>
         public static void AddScene(int buildIndex, string name, Action build)
         {
-            Engine.scenes[buildIndex] = build;
-            if (name != null) Engine.scenes[name] = build;
+            if (buildIndex >= 0) Engine.scenes[buildIndex] = build;
+            Engine.scenes[name] = build;
         }
 
         /// <summary>Creates objects as a scene file would: Awake runs once the whole builder has run.</summary>
