@@ -23,12 +23,12 @@ public static class AchievementService
 			
 			int medalScore = checkMedalsAtStage(medals,1);
 			
-			if(medalScore > 1)
+			if(medalScore > 0)
 			{
 				// 15 Bronze Medaille Stage 1
 				Social.ReportProgress("ACHIEVEMENT_ID_STAGE1_BRONZE", 100.0f, (bool success) => { });
 				
-				if(medalScore > 2)
+				if(medalScore > 1)
 				{
 					// 20 Alle Silber Stage 1
 					Social.ReportProgress("ACHIEVEMENT_ID_STAGE1_SILVER", 100.0f, (bool success) => { });
@@ -45,12 +45,12 @@ public static class AchievementService
 			
 			int medalScore = checkMedalsAtStage(medals,3);
 			
-			if(medalScore > 1)
+			if(medalScore > 0)
 			{
 				//35 alle 6 Bronze Medaille Stage 3
 				Social.ReportProgress("ACHIEVEMENT_ID_STAGE3_BRONZE", 100.0f, (bool success) => { });
 				
-				if(medalScore > 2)
+				if(medalScore > 1)
 				{
 					//40 alle 6 Silber Medaille Stage 3
 					Social.ReportProgress("ACHIEVEMENT_ID_STAGE3_SILVER", 100.0f, (bool success) => { });
@@ -75,14 +75,14 @@ public static class AchievementService
 			Social.ReportProgress("ACHIEVEMENT_ID_ALL_STAGES_COMPLETE", 100.0f, (bool success) => { });
 			int medalScore = checkMedalsAtStage(medals,6);
 			
-			if(medalScore > 1)
+			if(medalScore > 0)
 			{
 				//45 alle 6 Bronze Medaille Stage 6
 				Social.ReportProgress("ACHIEVEMENT_ID_STAGE6_BRONZE", 100.0f, (bool success) => { });
 				
-				if(medalScore > 2)
+				if(medalScore > 1)
 				{
-					Social.ReportProgress("ACHIEVEMENT_ID_STAGE3_SILVER", 100.0f, (bool success) => { });
+					Social.ReportProgress("ACHIEVEMENT_ID_STAGE6_SILVER", 100.0f, (bool success) => { });
 				}
 			}
 		}
