@@ -7,7 +7,8 @@ using UnityEngine.UI;
 
 /// <summary>
 /// Plays the main path as a player would, writing what each step shows: start-up, sign-in and cloud load,
-/// menu, level select, loading screen, level 11 (build, upgrade, turn the base, the waves) and its end.
+/// menu, tutorial, level select, loading screen, level 11 (build, upgrade, a rocket tower, turn the base, the waves and
+/// the boss) and its end, then the same in level 12 from the end panel's Next.
 /// </summary>
 static class Program
 {
@@ -58,12 +59,27 @@ static class Program
 		Say("Menu: the level select button");
 		Host.Press(Scenes.levelsButton);
 		Host.Frames(2);
+		Tutorial tutorial = menu.tutorial.GetComponent<Tutorial>();
+		Say("the first time, the tutorial: shown " + Active(menu.tutorial) + ", page " + tutorial.GetComponent<Image>().sprite.name + ", level id " + tutorial.levelId);
+		foreach (Sprite page in tutorial.images) Host.Press(tutorial.GetComponent<Button>());
+		Host.Frames(2);
 		StageMenu stage1 = Scenes.levelMenu.levels[0];
 		Say("scene " + Scene() + "; open levels of stage 1: " + string.Join(", ", stage1.stagesButtons.Where(b => b.transform.GetChild(1).gameObject.activeSelf).Select(b => b.name)));
 
 		Say("Level select: level 11");
 		Host.Press(stage1.stagesButtons[0].transform.GetChild(1).GetComponent<Button>());
 		Host.Frames(5);
+		PlayLevel(11);
+
+		Say("End panel: the next level");
+		Host.Press(Scenes.endPanel.nextLevelButton.GetComponent<Button>());
+		Host.Frames(5);
+		PlayLevel(12);
+	}
+
+	/// <summary>Enters the level from the loading screen, builds, upgrades and turns, lets the waves come and reads the end.</summary>
+	static void PlayLevel(int levelId)
+	{
 		LoadingScene loading = Scenes.loadingScene;
 		Say("scene " + Scene() + "; shown: " + Active(loading.texts) + " \"" + loading.texts.First(t => t.activeSelf).GetComponent<Text>().text + "\", " + Active(loading.startButton));
 		Host.Press(loading.startButton.GetComponent<Button>());
@@ -89,6 +105,13 @@ static class Program
 		Host.Press(buildMenu.closeButton);
 		Host.Frames(2);
 
+		TowerBase rocketBase = towerBase.transform.parent.GetChild(1).GetComponent<TowerBase>();
+		Tap(rocketBase.transform.position);
+		Host.Press(buildMenu.towerButtons[2]);
+		Host.Frames(2);
+		Say("Build the orange rocket tower on the other base: " + rocketBase.actualTower.name + "; " + Money() + "; lit wall sides: "
+			+ string.Join(", ", Scenes.walls.SelectMany(w => w.GetComponent<BaseLight>().lights.Where(l => l.enabled).Select(l => w.name + "/" + l.name + " " + (Color32)l.color))));
+
 		Transform bas = Scenes.movementBase.transform;
 		Say("Circular swipe; base rotation before " + bas.eulerAngles.y);
 		for (int i = 0; i <= 12; i++)
@@ -107,7 +130,9 @@ static class Program
 		{
 			Host.Seconds(2);
 			frames += 100;
-			Say("t " + Time.timeSinceLevelLoad.ToString("F0") + " s: ships " + GameObject.FindGameObjectsWithTag("Ship").Length + "; " + ScoreController.scoreText.text + "; " + Money()
+			Say("t " + Time.timeSinceLevelLoad.ToString("F0") + " s: ships " + string.Join(" ", GameObject.FindGameObjectsWithTag("Ship").Select(g => g.name))
+				+ "; boss wings " + string.Join(" ", GameObject.FindGameObjectsWithTag("BossShip").Select(g => g.GetComponent<Wing>().dead ? "dead" : "life " + g.GetComponentInChildren<HealthManager>().life))
+				+ "; rockets flying " + GameObject.FindGameObjectsWithTag("Untagged").Count(g => g.GetComponent<Rocket>() != null) + "; " + ScoreController.scoreText.text + "; " + Money()
 				+ "; walls " + string.Join("/", Scenes.walls.Select(w => w.life)) + "; core " + Scenes.coreLife.life);
 		}
 		if (frames >= cap) Say("stopped after " + cap + " frames without an end");
@@ -115,7 +140,7 @@ static class Program
 		EndPanel end = Scenes.endPanel;
 		Say("End panel: shown: " + Active(end.endlessPart, end.levelPart, end.losePart, end.pausePart, end.newHighscoreMark, end.nextLevelButton)
 			+ "; " + end.scoreText.text + "; medal colour " + (Color32)end.medal.color);
-		Say("saved: medal of level 11 " + SaveManager.GetLevelMedal(11) + ", level score " + SaveManager.GetLevelScore(11) + ", released level " + SaveManager.GetActualLevel()
+		Say("saved: medal of level " + levelId + " " + SaveManager.GetLevelMedal(levelId) + ", level score " + SaveManager.GetLevelScore(levelId) + ", released level " + SaveManager.GetActualLevel()
 			+ "; cloud save files " + string.Join(", ", Directory.GetFiles(Environment.GetEnvironmentVariable("PLAYGAMES_SAVES")).Select(Path.GetFileName)));
 	}
 }

@@ -30,15 +30,21 @@ public static class Scenes
 		Host.AddScene(0, "Start", StartUp);
 		Host.AddScene(1, "Menu", Menu);
 		Host.AddScene(2, "LevelSelect", LevelSelect);
-		Host.AddScene(3, "Endless", () => Level(true));
+		Host.AddScene(3, "Endless", () => Level(0));
 		Host.AddScene(5, "Loading", Loading);
-		Host.AddScene(-1, "Level11", () => Level(false));
+		for (int id = 11; id <= 66; id += id % 10 == 6 ? 5 : 1)
+		{
+			int levelId = id;
+			Host.AddScene(-1, "Level" + id, () => Level(levelId));
+		}
 	}
 
 	static GameObject Obj(string name, Transform parent, params Type[] types)
 	{
 		var g = new GameObject(name, types);
 		g.transform.parent = parent;
+		g.transform.localPosition = Vector3.zero;
+		g.transform.localRotation = Quaternion.identity;
 		return g;
 	}
 
@@ -138,7 +144,7 @@ public static class Scenes
 		se.qualityLow = Toggle("QualityLow", () => se.ChangeQuality(true));
 		se.backButton = Toggle("Back", se.Back);
 
-		var m = Ui("MainMenu", canvas, typeof(AudioSource), typeof(MainMenu), typeof(LoadScene));
+		var m = Ui("MainMenu", canvas, typeof(AudioSource), typeof(MainMenu), typeof(Share));
 		Transform t = m.transform;
 		MainMenu mm = mainMenu = m.GetComponent<MainMenu>();
 		mm.highscoreText = Label(t, "Highscore");
@@ -158,16 +164,21 @@ public static class Scenes
 		tutorial.GetComponent<Button>().onClick.AddListener(tutorial.GetComponent<Tutorial>().Next);
 		mm.tutorial = tutorial;
 		Btn(t, "Endless", () => mm.loadLevel(3));
-		levelsButton = Btn(t, "Levels", () => m.GetComponent<LoadScene>().loadingScene(2));
+		levelsButton = Btn(t, "Levels", () => mm.loadLevel(2));
 		Btn(t, "Settings", se.StartAnimation);
+		Share share = m.GetComponent<Share>();
+		Btn(t, "ShareGame", share.ShareGameText);
+		Btn(t, "Website", share.OpenWebsite);
+		Btn(t, "Facebook", share.OpenFacebook);
+		Btn(t, "Twitter", share.OpenTwitter);
 	}
 
 	static void LevelSelect()
 	{
 		MenuMusic();
 		Transform canvas = Ui("Canvas", null).transform;
-		LevelMenu menu = levelMenu = Ui("LevelMenu", canvas, typeof(AudioSource), typeof(LevelMenu)).GetComponent<LevelMenu>();
-		Btn(menu.transform, "Back", menu.Back);
+		LevelMenu menu = levelMenu = Ui("LevelMenu", canvas, typeof(AudioSource), typeof(LevelMenu), typeof(LoadScene)).GetComponent<LevelMenu>();
+		Btn(menu.transform, "Back", () => menu.GetComponent<LoadScene>().loadingScene(1));
 		Transform content = Ui("Content", Ui("LevelScroller", canvas, typeof(LevelScroller)).transform).transform;
 		menu.levels = new StageMenu[6];
 		for (int s = 0; s < 6; s++)
@@ -230,35 +241,61 @@ public static class Scenes
 		return g;
 	}
 
-	/// <summary>A shot prefab: a small trigger with a projectile (child 0) and an inactive explosion (child 1).</summary>
-	static GameObject Projectile(string name, Type type)
+	/// <summary>A shot prefab: a small trigger with a projectile (child 0, a beam's line) and an inactive explosion (child 1).</summary>
+	static GameObject Projectile(string name, Type type, Type look)
 	{
 		var g = Box(name, null, Vector3.zero, new Vector3(0.3f, 0.3f, 0.3f), "Untagged", 0, true, type);
-		Obj("Projectile", g.transform, typeof(MeshRenderer));
-		Off(Obj("Explosion", g.transform, typeof(ParticleSystem))).GetComponent<ParticleSystem>().duration = 0.3f;
+		GameObject projectile = Obj("Projectile", g.transform, look), explosion = Off(Obj("Explosion", g.transform, typeof(ParticleSystem)));
+		explosion.GetComponent<ParticleSystem>().duration = 0.3f;
+		if (g.GetComponent<Shot>() is Shot s) { s.projectile = projectile; s.explosion = explosion; }
+		else { var t = g.GetComponent<TowerShot>(); t.projectile = projectile; t.explosion = explosion; }
 		return Host.Prefab(g);
 	}
 
-	static GameObject ShipPrefab(GameObject shot)
+	/// <summary>The Ship's gun, shot and values, the same for every ship and the boss.</summary>
+	static Ship ShipParts(GameObject g, GameObject shot)
 	{
-		var g = Box("LightShip", null, Vector3.zero, Vector3.one, "Ship", 0, true, typeof(Ship));
-		Box("Aim", g.transform, Vector3.zero, Vector3.one, "Untagged", 13);
-		Box("Body", g.transform, Vector3.zero, new Vector3(2, 2, 2), "ShipBody", 0, false, typeof(HealthManager)).GetComponent<HealthManager>().life = 30;
-		Look<MeshRenderer>(Obj("Mesh", g.transform), "maincolourship", "basecolourship");
-		for (int i = 0; i < 3; i++) Broken("Fragment" + i, g.transform, false);
 		var s = g.GetComponent<Ship>();
 		s.shotStartPos = Obj("Gun", g.transform).transform;
 		s.shotStartPos.localPosition = new Vector3(0, 0, 1);
 		s.shipShot = shot;
 		s.scoreMoney = 25; s.score = 100; s.speed = 2; s.direction = 1; s.sightRange = 2;
 		s.rotationSpeed = 2; s.reloadTime = 1; s.breakSpeed = 5;
+		return s;
+	}
+
+	static GameObject ShipPrefab(string name, GameObject shot, float life)
+	{
+		var g = Box(name, null, Vector3.zero, Vector3.one, "Ship", 0, true, typeof(Ship));
+		Box("Aim", g.transform, Vector3.zero, Vector3.one, "Untagged", 13);
+		Box("Body", g.transform, Vector3.zero, new Vector3(2, 2, 2), "ShipBody", 0, false, typeof(HealthManager)).GetComponent<HealthManager>().life = life;
+		Look<MeshRenderer>(Obj("Mesh", g.transform), "maincolourship", "basecolourship");
+		for (int i = 0; i < 3; i++) Broken("Fragment" + i, g.transform, false);
+		ShipParts(g, shot).beam = shot.GetComponent<ShipBeam>() != null;
+		return Host.Prefab(g);
+	}
+
+	/// <summary>A boss ship: a hull with two wings of colours 0 and 1 (Wing: aim, body, look), each a target until it dies.</summary>
+	static GameObject BossPrefab(GameObject shot)
+	{
+		var g = Box("BossShip", null, Vector3.zero, new Vector3(4, 1, 1), "Untagged", 0, true, typeof(Ship));
+		Look<MeshRenderer>(Obj("Hull", g.transform), "basecolourship");
+		for (int c = 0; c < 2; c++)
+		{
+			var w = Box("Wing" + c, g.transform, new Vector3(c == 0 ? -1.5f : 1.5f, 0, 0), Vector3.one, "BossShip", 0, false, typeof(Wing));
+			w.GetComponent<Wing>().color = c;
+			Box("Aim", w.transform, Vector3.zero, Vector3.one, "Untagged", 13);
+			Box("Body", w.transform, Vector3.zero, Vector3.one, "BossShipBody", 0, false, typeof(HealthManager)).GetComponent<HealthManager>().life = 60;
+			Look<MeshRenderer>(Obj("Mesh", w.transform), "maincolourship", "basecolourship");
+		}
+		ShipParts(g, shot);
 		return Host.Prefab(g);
 	}
 
 	/// <summary>A tower prefab: root, turret, Tower (range trigger, range mark child 0, barrel).</summary>
-	static GameObject TowerPrefab(GameObject shot)
+	static GameObject TowerPrefab(string name, GameObject shot, int cost, float reloadTime)
 	{
-		var root = Obj("Tower1", null);
+		var root = Obj(name, null);
 		var g = Box("Tower", Obj("Turret", root.transform).transform, Vector3.zero, new Vector3(20, 4, 20), "Untagged", 0, true, typeof(Animator), typeof(AudioSource), typeof(AnimationEvents));
 		g.GetComponent<AnimationEvents>().events = new[] { "", "IsBuild", "Sell", "DestroyTower" };
 		Look<MeshRenderer>(g, "MainColorTower", "BaseColorTower");
@@ -268,24 +305,29 @@ public static class Scenes
 		t.startPositions[0].localPosition = new Vector3(0, 0, 0.8f);
 		t.towerShot = shot;
 		t.shotSound = new AudioClip("TowerShot", 0.3f);
-		t.towerCosts = 100;
+		t.towerCosts = cost;
 		t.upgradeCosts = new[] { 0, 50, 100, 150 };
 		t.upgradeShotDamageIncrease = new[] { 0, 5, 10, 15 };
 		t.rotationSpeed = 10;
-		t.reloadTime = 0.5f;
+		t.reloadTime = reloadTime;
 		return Host.Prefab(root);
 	}
 
-	static Wave Wave(GameObject ship, params int[] colors)
+	static Wave Wave(params (GameObject ship, int color)[] ships)
 	{
 		var w = new Wave();
-		foreach (int c in colors) w.ships.Add(new WaveShip { ship = ship, color = c });
+		foreach (var (ship, color) in ships) w.ships.Add(new WaveShip { ship = ship, color = color });
 		return w;
 	}
 
+	/// <summary>A level track: 4 seconds at 8000 samples a second of two tones, 46.875 Hz and 1476.5625 Hz, the spectrum's bins 2 and 63 (of 1024, 23.4375 Hz each) that Spectrum reads for its two core lights.</summary>
+	static AudioClip Tones(string name, float low, float high) =>
+		new AudioClip(name, Enumerable.Range(0, 4 * 8000).Select(n => (float)(low * Math.Sin(2 * Math.PI * 46.875 * n / 8000) + high * Math.Sin(2 * Math.PI * 1476.5625 * n / 8000))).ToArray(), 8000);
+
 	/// <summary>A level: ships come along the x axis from both sides to the walls of the base and its core.</summary>
-	static void Level(bool endless)
+	static void Level(int levelId)
 	{
+		bool endless = levelId == 0;
 		var cam = Obj("Main Camera", null, typeof(Camera), typeof(Touch), typeof(CameraShake), typeof(Resolution));
 		cam.tag = "MainCamera";
 		cam.transform.position = new Vector3(0, 16, -12);
@@ -295,7 +337,7 @@ public static class Scenes
 		cam.GetComponent<CameraShake>().magnitude = 0.1f;
 
 		var music = Obj("Music", null, typeof(AudioSource), typeof(Music), typeof(Playlist), typeof(Spectrum));
-		music.GetComponent<Playlist>().tracks = new[] { new AudioClip("Track1", 90), new AudioClip("Track2", 90) };
+		music.GetComponent<Playlist>().tracks = new[] { Tones("Track1", 0.1f, 0.15f), Tones("Track2", 0.2f, 0.25f) };
 
 		var bas = Obj("Base", null, typeof(AudioSource), typeof(MovementBase));
 		bas.tag = "Base";
@@ -311,25 +353,29 @@ public static class Scenes
 			Lights(w, 2);
 			walls[i] = w.GetComponent<HealthManager>();
 			walls[i].life = 100;
+			w.GetComponent<AudioSource>().clip = new AudioClip("Repair", 1);
 			var wall = w.GetComponent<Wall>();
 			wall.smokes = Enumerable.Range(0, 4).Select(k => Off(Obj("Smoke" + k, w.transform, typeof(ParticleSystem)))).ToArray();
 			wall.fragments = Enumerable.Range(0, 2).Select(k => Broken("Fragments" + k, w.transform, true)).ToArray();
 		}
 
-		GameObject towerShot = Projectile("TowerShot", typeof(TowerShot)), shipShot = Projectile("Shot", typeof(Shot));
+		GameObject towerShot = Projectile("TowerShot", typeof(TowerShot), typeof(MeshRenderer)), rocketShot = Projectile("Rocket", typeof(Rocket), typeof(MeshRenderer));
+		GameObject shipShot = Projectile("Shot", typeof(Shot), typeof(MeshRenderer)), beamShot = Projectile("ShipBeam", typeof(ShipBeam), typeof(LineRenderer));
 		var ts = towerShot.GetComponent<TowerShot>();
-		ts.projectile = towerShot.transform.GetChild(0).gameObject;
-		ts.explosion = towerShot.transform.GetChild(1).gameObject;
 		ts.speed = 30; ts.startDamage = 10; ts.lifeTime = 1;
+		var rocket = rocketShot.GetComponent<Rocket>();
+		rocket.speed = 10; rocket.startDamage = 30; rocket.lifeTime = 3; rocket.rotationSpeed = 8; rocket.startRunsTime = 0.2f;
+		rocket.misileAnim = Off(Obj("Flame", rocketShot.transform, typeof(ParticleSystem)));
 		var ss = shipShot.GetComponent<Shot>();
-		ss.projectile = shipShot.transform.GetChild(0).gameObject;
-		ss.explosion = shipShot.transform.GetChild(1).gameObject;
 		ss.speed = 8; ss.damage = 5; ss.lifeTime = 3;
-		GameObject ship = ShipPrefab(shipShot);
+		var beam = beamShot.GetComponent<ShipBeam>();
+		beam.speed = 8; beam.damage = 2; beam.dmgReloadTime = 0.5f;
+		GameObject ship = ShipPrefab("LightShip", shipShot, 30), medium = ShipPrefab("MediumShip", shipShot, 50), heavy = ShipPrefab("HeavyShip", beamShot, 70);
+		GameObject boss = BossPrefab(shipShot);
 
 		var tc = Obj("TowerControll", bas.transform, typeof(TowerControll));
 		tc.tag = "TowerControll";
-		tc.GetComponent<TowerControll>().towers = new[] { TowerPrefab(towerShot) };
+		tc.GetComponent<TowerControll>().towers = new[] { TowerPrefab("Tower1", towerShot, 100, 0.5f), TowerPrefab("Tower2", rocketShot, 150, 1.5f) };
 		for (int i = 0; i < 2; i++)
 		{
 			var b = Box("TowerBase" + i, tc.transform, new Vector3(0, 0, i == 0 ? -3 : 3), new Vector3(1.5f, 1, 1.5f), "TowerBase", 8, false, typeof(AudioSource));
@@ -340,8 +386,8 @@ public static class Scenes
 			for (int k = 0; k < 3; k++) Off(Obj("Mark", Obj("Slot" + k, u.transform, typeof(SpriteRenderer)).transform, typeof(SpriteRenderer), typeof(Animator)));
 			var tb = b.AddComponent<TowerBase>();
 			tb.upgradeUi = u;
-			tb.wallLeft = walls[0].gameObject;
-			tb.wallRight = walls[1].gameObject;
+			tb.wallLeft = walls[i].gameObject;
+			tb.wallRight = walls[1 - i].gameObject;
 			tb.upgradeSounds = Clips("Upgrade1", "Upgrade2", "Upgrade3");
 			tb.buildDestroySounds = Clips("Build", "Sell");
 			if (i == 0) towerBase = tb;
@@ -355,7 +401,7 @@ public static class Scenes
 		Obj("CoreLight2", coreObject.transform, typeof(Light)).tag = "MusicLight2";
 
 		var pool = Obj("ObjectPool", null, typeof(ObjectPool)).GetComponent<ObjectPool>();
-		pool.objectPrefabs = new[] { ship, shipShot, towerShot };
+		pool.objectPrefabs = new[] { ship, medium, heavy, boss, shipShot, beamShot, towerShot, rocketShot };
 		pool.bufferAmount = 2;
 
 		var spawns = Obj("SpawnPoints", null, typeof(DifficultController));
@@ -398,6 +444,7 @@ public static class Scenes
 		bar.warningColor = new Color(1, 0, 0);
 		bar.fillSpeed = 1;
 		var repair = Ui("WallRepair", canvas, typeof(WallRepairController)).GetComponent<WallRepairController>();
+		repair.repairCost = 1000;
 		repair.repairButton = Btn(repair.transform, "Repair", repair.Repair).gameObject;
 		Label(repair.repairButton.transform, "Cost");
 
@@ -406,9 +453,9 @@ public static class Scenes
 		BuildingMenue menu = buildingMenue = bm.GetComponent<BuildingMenue>();
 		menu.towerPart = Ui("Towers", bm.transform);
 		menu.upgradePart = Ui("Upgrades", bm.transform);
-		menu.towerColors = new[] { 0, 1 };
-		menu.towerTypes = new[] { 1, 1 };
-		menu.towerButtons = menu.towerColors.Select(c => Btn(menu.towerPart.transform, "Tower" + c)).ToArray();
+		menu.towerColors = new[] { 0, 1, 0, 1 };
+		menu.towerTypes = new[] { 1, 1, 2, 2 };
+		menu.towerButtons = menu.towerColors.Select((c, i) => Btn(menu.towerPart.transform, "Tower" + menu.towerTypes[i] + "Colour" + c)).ToArray();
 		menu.upgradeButton = Btn(menu.upgradePart.transform, "Upgrade");
 		menu.upgradePrice = Label(menu.upgradePart.transform, "Price");
 		menu.sellButton = Btn(menu.upgradePart.transform, "Sell");
@@ -430,25 +477,31 @@ public static class Scenes
 		e.pauseText = Label(e.pausePart.transform, "Text");
 		Btn(e.pausePart.transform, "Play", pp.play);
 		Btn(ep.transform, "Menu", e.Menu);
-		Btn(ep.transform, "Share", e.ShareScreen);
+		Share share = ep.GetComponent<Share>();
+		foreach (GameObject part in new[] { e.endlessPart, e.levelPart })
+		{
+			Btn(part.transform, "Facebook", share.ShareFb);
+			Btn(part.transform, "Twitter", share.PostOnTwitter);
+			Btn(part.transform, "Share", e.ShareScreen);
+		}
 		Off(ep);
 
 		var gc = Obj("GameController", null, typeof(GameController), typeof(WaveController), typeof(MedalController));
 		gc.tag = "GameController";
 		var game = gc.GetComponent<GameController>();
-		game.levelId = endless ? 0 : 11;
+		game.levelId = levelId;
 		game.hexCore = coreObject;
 		game.endPanel = ep;
 		game.slowMoSpeed = 0.5f;
 		WaveController wc = waveController = gc.GetComponent<WaveController>();
 		wc.endless = endless;
 		wc.spawnPoints = points;
-		wc.waves = new[] { Wave(ship, 1, 1), Wave(ship, 1, 1) };
+		wc.waves = new[] { Wave((ship, 1), (ship, 1)), Wave((medium, 0), (ship, 1), (boss, 0)) };
 		wc.timeBetweenWaves = 2;
 		wc.startShips = 2;
 		wc.shipsPerRound = 1;
 		wc.colors = 2;
-		wc.types = 1;
+		wc.types = 3;
 		var medals = gc.GetComponent<MedalController>();
 		medals.bronzeScore = 100;
 		medals.silverScore = 200;

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
@@ -70,7 +71,7 @@ public class LevelRuleTests : GameTest
         wall.Damage(100);
         Host.Frames(2);
         Assert.False(wall.gameObject.activeSelf);
-        Assert.Contains(GameObject.FindGameObjectsWithTag("Untagged"), g => g.GetComponent<WallFragments>() != null);
+        Assert.Contains(GameObject.FindGameObjectsWithTag("Untagged"), g => g.GetComponent<WallFragments>() != null && g.transform.position == wall.transform.position);
 
         Assert.True(Until(() => GameObject.FindGameObjectWithTag("Ship") != null, 100));
         GameObject ship = GameObject.FindGameObjectWithTag("Ship");
@@ -137,14 +138,14 @@ public class LevelRuleTests : GameTest
     public void WallRepairIsRefusedWithTooLittleMoney()
     {
         Play();
-        MoneyController.GetMoney(9699);
+        MoneyController.GetMoney(699);
         Scenes.walls[0].Damage(10);
         Host.Frames(1);
         GameObject repair = Named("WallRepair");
         Assert.False(repair.GetComponentInChildren<Button>().interactable);
         repair.GetComponent<WallRepairController>().Repair();
         Assert.Equal(90, Scenes.walls[0].life);
-        Assert.Equal("$: 9999", Money);
+        Assert.Equal("$: 999", Money);
     }
 
     [Fact]
@@ -152,44 +153,37 @@ public class LevelRuleTests : GameTest
     {
         Play();
         Tower tower = Build(1);
-        GameObject wing = null;
-        HealthManager body = null;
-        Host.Build(() =>
-        {
-            wing = new GameObject("Wing", typeof(BoxCollider), typeof(Wing)) { tag = "BossShip" };
-            wing.transform.position = new Vector3(3, 0, -3);
-            wing.GetComponent<Wing>().color = 1;
-            var aim = new GameObject("Aim", typeof(BoxCollider)) { layer = 13 };
-            var hit = new GameObject("Body", typeof(HealthManager)) { tag = "BossShipBody" };
-            var mesh = new GameObject("Mesh", typeof(MeshRenderer));
-            mesh.GetComponent<MeshRenderer>().materials = new[] { new Material("maincolourship") };
-            body = hit.GetComponent<HealthManager>();
-            aim.transform.parent = hit.transform.parent = mesh.transform.parent = wing.transform;
-        });
+        GameObject boss = ObjectPool.instance.GetObjectForType("BossShip", false);
+        boss.transform.position = new Vector3(6, 0, 0);
+        boss.transform.rotation = Quaternion.Euler(0, 270, 0);
+        Wing wing = boss.GetComponentsInChildren<Wing>().Single(w => w.color == 1);
         Assert.True(Until(() => tower.target == wing.transform, 50));
-        body.Damage(100);
+        wing.GetComponentInChildren<HealthManager>().Damage(100);
         Assert.True(Until(() => tower.target == null, 100));
-        Assert.True(wing.GetComponent<Wing>().dead);
+        Assert.True(wing.dead);
         Assert.Equal(ColorService.GetBaseColorBoss(), wing.GetComponentInChildren<MeshRenderer>().materials[0].GetColor("_Color"));
         Host.Frames(5);
         Assert.Null(tower.target);
     }
 
     [Fact]
-    public void EndlessRoundsGrowAndOnlyColoursInPlaySpawn()
+    public void EndlessRoundsGrowWithEveryShipTypeAndOnlyColoursInPlay()
     {
         SceneManager.LoadScene(3);
         Scenes.waveController.spawnPoints[0].GetComponentInParent<DifficultController>().colors = new[] { false, true };
         int most = 0;
+        var types = new System.Collections.Generic.SortedSet<string>();
         Assert.True(Until(() =>
         {
             foreach (GameObject ship in GameObject.FindGameObjectsWithTag("Ship"))
             {
                 Assert.Equal(1, ship.GetComponent<Ship>().color);
+                types.Add(ship.name);
                 ship.GetComponentInChildren<HealthManager>().Damage(100);
             }
             most = Math.Max(most, Scenes.waveController.spawnPoints[0].shipCount);
             return most == 4;
         }, 3000));
+        Assert.Equal(new[] { "HeavyShip", "LightShip", "MediumShip" }, types);
     }
 }

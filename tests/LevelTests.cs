@@ -38,11 +38,12 @@ public class LevelTests : GameTest
         Host.Frames(2);
     }
 
-    internal static Tower Build(int color, TowerBase towerBase = null)
+    /// <summary>Builds with the building menu's button: 0 and 1 the first tower type in colour 0 and 1, 2 and 3 the rocket tower.</summary>
+    internal static Tower Build(int button, TowerBase towerBase = null)
     {
         towerBase ??= Scenes.towerBase;
         Tap(towerBase.transform.position);
-        Press(Menu.towerButtons[color]);
+        Press(Menu.towerButtons[button]);
         return towerBase.actualTower?.GetComponentInChildren<Tower>();
     }
 
@@ -86,6 +87,8 @@ public class LevelTests : GameTest
 
     static Light Light(Component owner, int side) => owner.GetComponent<BaseLight>().lights[side];
 
+    static TowerBase OtherBase => Scenes.towerBase.transform.parent.GetChild(1).GetComponent<TowerBase>();
+
     [Fact]
     public void CircularSwipeTurnsTheBaseOneStepToTheExactAngle()
     {
@@ -119,6 +122,9 @@ public class LevelTests : GameTest
         Assert.False(Scenes.towerBase.arrow.activeSelf || Menu.gameObject.activeSelf);
         foreach (Light light in new[] { Light(Scenes.towerBase, 0), Light(Scenes.walls[0], 0), Light(Scenes.walls[1], 1) })
             Assert.True(light.enabled && light.color == blue);
+        Build(0, OtherBase);
+        Color orange = ColorService.GetColor(0);
+        Assert.Equal(new[] { blue, blue, orange, orange }, new[] { Light(Scenes.walls[0], 0), Light(Scenes.walls[1], 1), Light(Scenes.walls[1], 0), Light(Scenes.walls[0], 1) }.Select(l => l.color));
     }
 
     [Fact]
@@ -160,10 +166,11 @@ public class LevelTests : GameTest
     }
 
     [Fact]
-    public void TheCampaignIsWonWhenItsLastWaveIsGone()
+    public void TheCampaignIsWonWhenItsLastWaveAndTheBossAreGoneAndNextPlaysTheNextLevel()
     {
         Play();
         Build(1);
+        Build(2, OtherBase);
         Assert.Equal("Blue", Scenes.waveController.spawnPoints[0].GetComponentInChildren<SpriteRenderer>().sprite.name);
         Assert.True(Until(() => Scenes.endPanel.gameObject.activeSelf, 1500));
         Assert.True(Scenes.endPanel.levelPart.activeSelf && Scenes.endPanel.nextLevelButton.activeSelf);
@@ -172,6 +179,13 @@ public class LevelTests : GameTest
         Assert.Equal(3, SaveManager.GetLevelMedal(11));
         Assert.Equal(400, SaveManager.GetLevelScore(11));
         Assert.Equal(12, SaveManager.GetActualLevel());
+        Assert.Equal(2, GameObject.FindGameObjectsWithTag("BossShip").Count(w => w.GetComponent<Wing>().dead));
+
+        Press(Scenes.endPanel.nextLevelButton.GetComponent<Button>());
+        Host.Frames(5);
+        Press(Scenes.loadingScene.startButton.GetComponent<Button>());
+        Assert.Equal("Level12", SceneManager.GetActiveScene().name);
+        Assert.Equal(12, GameObject.FindGameObjectWithTag("GameController").GetComponent<GameController>().levelId);
     }
 
     [Fact]
@@ -187,6 +201,23 @@ public class LevelTests : GameTest
         Host.Seconds(10);
         Assert.InRange(ship.position.x, 3, 4);
         Assert.True(Scenes.coreLife.life < 100);
+    }
+
+    [Fact]
+    public void ABeamShipHoldsItsBeamOnAWallUntilTheWallIsGone()
+    {
+        Play();
+        GameObject ship = ObjectPool.instance.GetObjectForType("HeavyShip", false);
+        ship.transform.position = new Vector3(-8, 0, 0);
+        ship.transform.rotation = Quaternion.Euler(0, 90, 0);
+        ShipBeam beam = null;
+        Assert.True(Until(() => (beam = GameObject.FindGameObjectsWithTag("Untagged").Select(g => g.GetComponent<ShipBeam>()).FirstOrDefault(b => b != null && b.enter)) != null, 300));
+        float life = Scenes.walls[0].life;
+        Host.Seconds(1.2f);
+        Assert.Equal(life - 4, Scenes.walls[0].life);
+        Scenes.walls[0].Damage(100);
+        Host.Frames(2);
+        Assert.False(beam.gameObject.activeSelf);
     }
 
     [Fact]
@@ -232,7 +263,7 @@ public class LevelTests : GameTest
     public void RepairRestoresEveryWallTakesTheCostAndRaisesIt()
     {
         Play();
-        MoneyController.GetMoney(10000);
+        MoneyController.GetMoney(1000);
         Scenes.walls[0].Damage(10);
         Scenes.walls[1].Damage(100);
         Host.Frames(2);
@@ -243,7 +274,7 @@ public class LevelTests : GameTest
         Assert.True(Scenes.walls.All(w => w.life == 100 && w.gameObject.activeSelf));
         Assert.DoesNotContain(Scenes.walls[1].GetComponent<Wall>().smokes, s => s.activeSelf);
         Assert.Equal("$: 300", Money);
-        Assert.Equal("15k", repair.GetComponentInChildren<Text>().text);
+        Assert.Equal("6k", repair.GetComponentInChildren<Text>().text);
         Assert.False(repair.interactable);
     }
 
@@ -300,19 +331,16 @@ public class LevelTests : GameTest
     public void SharingHandsTheScoreAndScreenshotToThePhone()
     {
         EndEndless();
-        Share share = Scenes.endPanel.GetComponent<Share>();
-        string log = Output(() =>
-        {
-            Press(Named("Share").GetComponent<Button>());
-            share.ShareFb();
-            share.PostOnTwitter();
-            share.ShareGameText();
-            share.OpenWebsite();
-        });
+        void PressAll(params string[] names) { foreach (string name in names) Press(Named(name).GetComponent<Button>()); }
+        string log = Output(() => PressAll("Share", "Facebook", "Twitter"));
         Assert.Contains("file://" + Screenshot.tempScreenDestination, log);
         Assert.Contains("Score: 400", log);
         Assert.Contains("facebook.com/dialog/feed", log);
         Assert.Contains("Score%3A400", log);
+        string path = Screenshot.tempScreenDestination;
+        Press(Named("Menu").GetComponent<Button>());
+        Assert.False(File.Exists(path));
+        log = Output(() => PressAll("ShareGame", "Website", "Facebook", "Twitter"));
         Assert.Contains("text/plain", log);
         Assert.Equal(3, log.Split("OpenURL").Length - 1);
     }
@@ -321,6 +349,7 @@ public class LevelTests : GameTest
     public void TheLevelSelectReportsStageAndMedalAchievementsWhenSignedIn()
     {
         SignInAtStart();
+        SaveManager.SetPlayTime(1);
         SaveManager.ReleaseNextLevel(16);
         for (int level = 11; level <= 16; level++) SaveManager.SetMedal(level, 3);
         Press(Scenes.levelsButton);
@@ -347,5 +376,17 @@ public class LevelTests : GameTest
         rock.transform.position = new Vector3(29.995f, -5, 20);
         Host.Frames(1);
         Assert.Equal(-30, rock.transform.position.x);
+    }
+
+    [Theory]
+    [InlineData(1920, 1080, 60)]
+    [InlineData(1440, 960, 68)]
+    [InlineData(1024, 768, 72)]
+    [InlineData(2160, 1080, 64)]
+    public void TheLevelCameraFitsTheScreensRatio(int width, int height, float fieldOfView)
+    {
+        Host.ScreenSize(width, height);
+        Play();
+        Assert.Equal(fieldOfView, Scenes.levelCamera.fieldOfView);
     }
 }

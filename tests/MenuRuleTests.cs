@@ -71,7 +71,7 @@ public class MenuRuleTests : MenuTest
 
     [Theory]
     [InlineData(0, 0, "Menu", 0)]
-    [InlineData(2, 0, "LevelSelect", 1)]
+    [InlineData(3, 0, "Loading", 1)]
     [InlineData(2, 5, "Menu", 5)]
     public void TheTutorialWrapsToItsFirstPageAndOnlyTheFirstTimeLoadsTheChosenLevel(int levelId, float playTime, string scene, float playTimeAfter)
     {

@@ -84,22 +84,21 @@ public class StartAndMenuTests : MenuTest
     }
 
     [Fact]
-    public void FirstPlayOpensTheTutorialWhichPagesThenLoadsEndless()
+    public void FirstPlayOpensTheTutorialWhichPagesThenLoadsTheLevelSelect()
     {
         SaveManager.CheckSaves();
         Open(1);
         GameObject tutorial = Scenes.mainMenu.tutorial;
-        Host.Press(Find(Scenes.mainMenu, "Endless"));
+        Host.Press(Scenes.levelsButton);
         Assert.True(tutorial.activeSelf);
-        Assert.Equal(3, tutorial.GetComponent<Tutorial>().levelId);
+        Assert.Equal(2, tutorial.GetComponent<Tutorial>().levelId);
         Assert.Equal("Tutorial1", tutorial.GetComponent<Image>().sprite.name);
 
         Host.Press(tutorial.GetComponent<Button>());
         Assert.Equal("Tutorial2", tutorial.GetComponent<Image>().sprite.name);
         Host.Press(tutorial.GetComponent<Button>());
 
-        Assert.Equal("Loading", Scene);
-        Assert.Equal(0, GameLoader.getLevel());
+        Assert.Equal("LevelSelect", Scene);
         Assert.Equal(1, SaveManager.GetPlayTime());
     }
 
@@ -157,8 +156,18 @@ public class StartAndMenuTests : MenuTest
 
         SceneManager.LoadScene("Level11");
         Host.Frames(1);
-        Assert.Equal(2, GameObject.FindGameObjectWithTag("MusicLight").GetComponent<Light>().intensity);
-        Assert.Equal(2, GameObject.FindGameObjectWithTag("MusicLight2").GetComponent<Light>().intensity);
+        Light[] lights = { GameObject.FindGameObjectWithTag("MusicLight").GetComponent<Light>(), GameObject.FindGameObjectWithTag("MusicLight2").GetComponent<Light>() };
+        float[] track1 = lights.Select(l => l.intensity).ToArray();
+        Host.Seconds(5);
+        AudioSource level = LevelTests.Named("Music").GetComponent<AudioSource>();
+        Assert.Equal("Track2", level.clip.name);
+        Assert.All(track1.Concat(lights.Select(l => l.intensity)), i => Assert.InRange(i, 2.1f, 6.9f));
+        Assert.All(lights, (l, i) => Assert.NotEqual(track1[i], l.intensity));
+
+        level.clip = new AudioClip("Silent", 90);
+        level.Play();
+        Host.Frames(1);
+        Assert.Equal(new[] { 2f, 2f }, lights.Select(l => l.intensity));
     }
 
     [Fact]
@@ -204,11 +213,11 @@ public class StartAndMenuTests : MenuTest
     }
 
     [Fact]
-    public void TheLevelsButtonLoadsTheLevelSelect()
+    public void TheLevelSelectsBackButtonLoadsTheMenu()
     {
         SaveManager.CheckSaves();
-        Open(1);
-        Host.Press(Scenes.levelsButton);
-        Assert.Equal("LevelSelect", Scene);
+        Open(2);
+        Host.Press(Find(Scenes.levelMenu, "Back"));
+        Assert.Equal("Menu", Scene);
     }
 }

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using Complex = System.Numerics.Complex;
 
 namespace UnityEngine
 {
@@ -136,11 +137,14 @@ namespace UnityEngine
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo();
     }
 
-    /// <summary>Sound is not here: a clip is a name and a length in seconds.</summary>
+    /// <summary>Sound is not here: a clip is a name and a length in seconds, or mono samples that the host gives at a frequency.</summary>
     public class AudioClip : Object
     {
         public float length { get; }
+        internal readonly float[] samples;
+        internal readonly int frequency;
         public AudioClip(string name, float length) { this.name = name; this.length = length; }
+        public AudioClip(string name, float[] samples, int frequency) : this(name, (float)samples.Length / frequency) { this.samples = samples; this.frequency = frequency; }
     }
 
     public enum FFTWindow { Hamming }
@@ -158,8 +162,50 @@ namespace UnityEngine
         public void Play() => playedAt = Time.unscaledTime;
         /// <summary>Playing until the clip's length has passed.</summary>
         public bool isPlaying => clip != null && Time.unscaledTime < playedAt + clip.length;
-        /// <summary>No sound device: the spectrum is silent.</summary>
-        public void GetSpectrumData(float[] samples, int channel, FFTWindow window) => Array.Clear(samples);
+        /// <summary>
+        /// The playing clip's spectrum, samples.Length magnitudes from 0 Hz up to half the output rate: the Hamming-windowed FFT of
+        /// twice as many samples at the output rate from the play position (the time since Play times the clip's frequency), each
+        /// the clip's sample at or just before its time, zero past the end. Silent without a playing clip with samples; mute changes nothing.
+        /// </summary>
+        public void GetSpectrumData(float[] samples, int channel, FFTWindow window)
+        {
+            Array.Clear(samples);
+            if (!isPlaying || clip.samples == null) return;
+            int n = 2 * samples.Length;
+            double start = (Time.unscaledTime - playedAt) * clip.frequency, step = (double)clip.frequency / AudioSettings.outputSampleRate;
+            var x = new Complex[n];
+            for (int k = 0; k < n; k++)
+            {
+                int j = (int)(start + k * step);
+                x[k] = (j < clip.samples.Length ? clip.samples[j] : 0) * (0.54 - 0.46 * Math.Cos(2 * Math.PI * k / (n - 1)));
+            }
+            Fft(x);
+            // |X| / n: a sine of amplitude a on a bin gives a / 2 times the window's mean (0.54), 0.27 a.
+            for (int i = 0; i < samples.Length; i++) samples[i] = (float)(x[i].Magnitude / n);
+        }
+
+        /// <summary>The discrete Fourier transform in place, radix 2: the length is a power of two.</summary>
+        static void Fft(Complex[] x)
+        {
+            int n = x.Length;
+            for (int i = 1, j = 0; i < n; i++)
+            {
+                int bit = n >> 1;
+                for (; (j & bit) != 0; bit >>= 1) j ^= bit;
+                if (i < (j ^= bit)) (x[i], x[j]) = (x[j], x[i]);
+            }
+            for (int len = 2; len <= n; len *= 2)
+                for (int k = 0; k < len / 2; k++)
+                {
+                    Complex w = Complex.FromPolarCoordinates(1, -2 * Math.PI * k / len);
+                    for (int i = k; i < n; i += len)
+                    {
+                        Complex t = w * x[i + len / 2];
+                        x[i + len / 2] = x[i] - t;
+                        x[i] += t;
+                    }
+                }
+        }
     }
 
     public class Camera : Behaviour

@@ -327,6 +327,7 @@ namespace UnityEngine
         public static void Pointer(Vector3 position, bool pressed) { Input.mousePosition = position; Input.pressed = pressed; }
         public static void Key(string name, bool pressed) { if (pressed) Input.keys.Add(name); else Input.keys.Remove(name); }
         public static void Gyro(Vector3 rotationRate) => Input.gyro.rotationRate = rotationRate;
+        public static void ScreenSize(int width, int height) { Screen.width = width; Screen.height = height; }
 
         /// <summary>Presses a button as a player would: only an active, interactable button does anything.</summary>
         public static bool Press(UI.Button button)
@@ -336,7 +337,7 @@ namespace UnityEngine
             return true;
         }
 
-        /// <summary>Ends every object, coroutine, scene, saved preference and input, and rewinds time.</summary>
+        /// <summary>Ends every object, coroutine, scene, saved preference and input, rewinds time and restores the screen's size.</summary>
         public static void Reset()
         {
             Engine.Reset();
@@ -349,6 +350,7 @@ namespace UnityEngine
             Random.generator = new System.Random(1);
             Social.Active = null;
             QualitySettings.level = 5;
+            ScreenSize(1920, 1080);
         }
     }
 }

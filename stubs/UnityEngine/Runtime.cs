@@ -83,10 +83,11 @@ namespace UnityEngine
         public const int NeverSleep = -1;
     }
 
+    /// <summary>Of the size that the host sets (Host.ScreenSize), 1920x1080 unless it does.</summary>
     public static class Screen
     {
-        public static int width => 1920;
-        public static int height => 1080;
+        public static int width { get; internal set; } = 1920;
+        public static int height { get; internal set; } = 1080;
         public static int sleepTimeout { get; set; }
     }
 
