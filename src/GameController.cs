@@ -64,6 +64,7 @@ public class GameController : MonoBehaviour {
         }
     }
     public void EndGameCampaign() {
+        gameEnd = true;
         mainCam.GetComponent<Touch>().enabled = false;
         EndGame(2);
     }

@@ -180,6 +180,9 @@ public class LevelTests : GameTest
         Assert.Equal(400, SaveManager.GetLevelScore(11));
         Assert.Equal(12, SaveManager.GetActualLevel());
         Assert.Equal(2, GameObject.FindGameObjectsWithTag("BossShip").Count(w => w.GetComponent<Wing>().dead));
+        Host.Seconds(60);
+        Assert.True(Scenes.endPanel.levelPart.activeSelf && Scenes.endPanel.nextLevelButton.activeSelf && !Scenes.endPanel.losePart.activeSelf);
+        Assert.Equal("Score: 400", Scenes.endPanel.scoreText.text);
 
         Press(Scenes.endPanel.nextLevelButton.GetComponent<Button>());
         Host.Frames(5);
