@@ -320,9 +320,9 @@ public static class Scenes
 		return w;
 	}
 
-	/// <summary>A level track: 4 seconds at 8000 samples a second of two tones, 46.875 Hz and 1476.5625 Hz, the spectrum's bins 2 and 63 (of 1024, 23.4375 Hz each) that Spectrum reads for its two core lights.</summary>
+	/// <summary>A level track: 4 seconds at 8000 samples a second of two tones, 93.75 Hz and 2976.5625 Hz, the spectrum's bins 4 and 127 (of 1024, 23.4375 Hz each) that Spectrum reads for its two core lights.</summary>
 	static AudioClip Tones(string name, float low, float high) =>
-		new AudioClip(name, Enumerable.Range(0, 4 * 8000).Select(n => (float)(low * Math.Sin(2 * Math.PI * 46.875 * n / 8000) + high * Math.Sin(2 * Math.PI * 1476.5625 * n / 8000))).ToArray(), 8000);
+		new AudioClip(name, Enumerable.Range(0, 4 * 8000).Select(n => (float)(low * Math.Sin(2 * Math.PI * 93.75 * n / 8000) + high * Math.Sin(2 * Math.PI * 2976.5625 * n / 8000))).ToArray(), 8000);
 
 	/// <summary>A level: ships come along the x axis from both sides to the walls of the base and its core.</summary>
 	static void Level(int levelId)

@@ -515,6 +515,7 @@ public class SaveFile{
 		
 			Texture2D texture = getScreenshot();
 			byte[] pngData = texture.EncodeToPNG();
+			UnityEngine.Object.Destroy(texture);
 			builder = builder.WithUpdatedPngCoverImage(pngData);
 
 	
@@ -533,7 +534,7 @@ public class SaveFile{
 		float cropY = Screen.height / 6;
 		float cropX = Screen.width / 6;
 
-		Texture2D screen = new Texture2D(1024,700);
+		Texture2D screen = new Texture2D((int)(cropX*4), (int)(cropY*4));
 
 		//Rect(links unten x y, breite, höhe);
 		//Bild speicher auf x y linke ecke
@@ -556,6 +557,7 @@ public class SaveFile{
 			{
 	
 				cloudSavePanel.SetActive(true);
+				cloudSavePanel.transform.GetChild(0).GetComponent<Button>().onClick.RemoveAllListeners();
 				cloudSavePanel.transform.GetChild(0).GetComponent<Button>().onClick.AddListener(() => {
 
 					OpenSavedGame(game.Filename, null, callback, compareNoTime : true );

@@ -12,6 +12,7 @@ public static class Screenshot {
         Texture2D newTexture = new Texture2D(Screen.width, Screen.height, TextureFormat.RGB24, true);
         newTexture.ReadPixels(new Rect(0, 0, Screen.width, Screen.height), 0, 0);
 
+        UnityEngine.Object.Destroy(tempScreenTexture);
         tempScreenTexture = newTexture;
 
 
@@ -34,6 +35,7 @@ public static class Screenshot {
         if (File.Exists(tempScreenDestination))
         {
             File.Delete(tempScreenDestination);
+            UnityEngine.Object.Destroy(tempScreenTexture);
             tempScreenTexture = null;
             tempScreenDestination = null;
         }

@@ -55,7 +55,7 @@ public class Ship : MonoBehaviour {
 				if(attack && loaded ){
 					if(!beam){
 						Attack();
-					}else if(shot == null){
+					}else if(shot == null || shot.GetComponent<ShipBeam>().owner != this){
 						Attack();
 					}
 					loaded = false;
@@ -116,6 +116,7 @@ public class Ship : MonoBehaviour {
 		shot.GetComponent<Shot>().startPosShot = shotStartPos.position;
 		shot.transform.position = shotStartPos.position;
 		shot.transform.rotation = mytransform.rotation;
+		if (beam) shot.GetComponent<ShipBeam>().owner = this;
 	}
 
 
@@ -163,7 +164,7 @@ public class Ship : MonoBehaviour {
 
 	void Exit () {
 
-		if (beam && shot != null) {
+		if (beam && shot != null && shot.GetComponent<ShipBeam>().owner == this) {
 			shot.GetComponent<ShipBeam>().PoolShoot();
 			shot = null;
 		}
@@ -203,7 +204,7 @@ public class Ship : MonoBehaviour {
 	}
 	
 	public void DestroyShip () {
-		if (beam && shot != null) {
+		if (beam && shot != null && shot.GetComponent<ShipBeam>().owner == this) {
 			shot.GetComponent<ShipBeam>().PoolShoot();
 			shot = null;
 		}

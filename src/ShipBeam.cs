@@ -4,6 +4,7 @@ public class ShipBeam : Shot {
 	private GameObject hitObject;
 	public float dmgReloadTime;
 	private float timer;
+	public Ship owner;
 	// Update is called once per frame
 	void Update () {
 		if (move) 
@@ -35,6 +36,7 @@ public class ShipBeam : Shot {
 	public override void PoolShootExtra()
 	{
 		enter = false;
+		owner = null;
 		myTransform.GetChild (0).GetComponent<LineRenderer> ().SetPosition (0, Vector3.zero);
 		myTransform.GetChild (0).GetComponent<LineRenderer> ().SetPosition (1, Vector3.zero);
 	}

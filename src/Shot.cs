@@ -18,7 +18,6 @@ public class Shot : MonoBehaviour {
 	
 	void Start () {
 		vecDirection.z = 1 * speed;
-		lifeTime += Time.time;
 		time = 0;
 	}
 
@@ -53,6 +52,7 @@ public class Shot : MonoBehaviour {
 	}
 
 	public void PoolShoot(){
+		CancelInvoke("PoolShoot");
 		enter = false;
 		time = 0;
 		explosion.SetActive(false);

@@ -27,7 +27,7 @@ public class Spectrum : MonoBehaviour {
 	void CorePuls(){
 		myAudio.GetSpectrumData(spectrum, 0, FFTWindow.Hamming);
 		for (int i = 1; i<length; i++){
-			float freq = ((i * deviceSampleRate / spectrum.Length));
+			float freq = ((i * deviceSampleRate / 2 / spectrum.Length));
 			if(freq>80 && freq< 100){
 				
 				float data = spectrum[i]*100;

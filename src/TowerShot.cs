@@ -106,6 +106,7 @@ public class TowerShot : MonoBehaviour {
 
 	private void PoolShoot()
 	{
+		CancelInvoke("PoolShoot");
 		PoolExtras();
         damage = startDamage;
         time = 0;

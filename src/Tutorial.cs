@@ -25,7 +25,7 @@ public class Tutorial : MonoBehaviour {
 		{
 			gameObject.SetActive (false);
 			gameObject.GetComponent <Image> ().sprite = images [0];
-			counter = 0;
+			counter = 1;
 
 			if(SaveManager.GetPlayTime() == 0 && levelId != 0)		//If this is the first time the player sees the tutorial (0 = first time)
 			{

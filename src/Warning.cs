@@ -19,6 +19,7 @@ public class Warning : MonoBehaviour
 	public void play(int color)
 	{
 		mySpriteRenderer.sprite = warningSprites[color];
+		StopCoroutine("warn");
 		StartCoroutine("warn");
 	}
 

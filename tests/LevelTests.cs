@@ -213,14 +213,48 @@ public class LevelTests : GameTest
         GameObject ship = ObjectPool.instance.GetObjectForType("HeavyShip", false);
         ship.transform.position = new Vector3(-8, 0, 0);
         ship.transform.rotation = Quaternion.Euler(0, 90, 0);
-        ShipBeam beam = null;
-        Assert.True(Until(() => (beam = GameObject.FindGameObjectsWithTag("Untagged").Select(g => g.GetComponent<ShipBeam>()).FirstOrDefault(b => b != null && b.enter)) != null, 300));
+        ShipBeam beam = null, next = null;
+        ShipBeam Beam(Func<ShipBeam, bool> which) => GameObject.FindGameObjectsWithTag("Untagged").Select(g => g.GetComponent<ShipBeam>()).FirstOrDefault(b => b != null && which(b));
+        Assert.True(Until(() => (beam = Beam(b => b.enter)) != null, 300));
         float life = Scenes.walls[0].life;
         Host.Seconds(1.2f);
         Assert.Equal(life - 4, Scenes.walls[0].life);
+
+        // The beam pools itself (as when what it hits is gone) and serves another ship: this one fires a new beam and leaves the other's.
+        beam.PoolShoot();
+        beam.gameObject.SetActive(true);
+        Assert.True(Until(() => (next = Beam(b => b != beam && b.enter)) != null, 300));
         Scenes.walls[0].Damage(100);
         Host.Frames(2);
-        Assert.False(beam.gameObject.activeSelf);
+        Assert.False(next.gameObject.activeSelf);
+        Assert.True(beam.gameObject.activeSelf);
+    }
+
+    [Fact]
+    public void ShotsLiveTheirLifetimeFromWhenTheyAreFiredAndArePooledOnce()
+    {
+        Play();
+        Host.Seconds(5);
+        var away = new Vector3(0, 10, 0);
+        GameObject shipShot = ObjectPool.instance.GetObjectForType("Shot", false);
+        GameObject ship = ObjectPool.instance.GetObjectForType("LightShip", false);
+        TowerShot shot = ObjectPool.instance.GetObjectForType("TowerShot", false).GetComponent<TowerShot>();
+        shipShot.transform.position = ship.transform.position = shot.transform.position = away;
+        Host.Seconds(0.8f);
+        Transform body = ship.transform.GetChild(1);
+        shot.target = body;
+        shot.transform.position = body.position;
+        Host.Seconds(0.26f);
+        Assert.Equal(20, body.GetComponent<HealthManager>().life);
+        Assert.False(shot.gameObject.activeSelf);
+
+        // Its lifetime ended before the hit's explosion did; fired again, it flies its whole lifetime.
+        shot.gameObject.SetActive(true);
+        shot.resetShot(0);
+        shot.target = null;
+        Host.Seconds(0.2f);
+        Assert.True(shot.gameObject.activeSelf);
+        Assert.True(Until(() => !shipShot.activeSelf, 100));
     }
 
     [Fact]

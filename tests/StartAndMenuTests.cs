@@ -116,8 +116,10 @@ public class StartAndMenuTests : MenuTest
         MainMenu menu = Scenes.mainMenu;
 
         Host.Press(Find(menu, "CloudSaves"));
+        Host.Press(Find(menu, "CloudSaves"));
         Assert.True(menu.cloudSavePanel.activeSelf);
-        Host.Press(Find(menu, "Load"));
+        GooglePlayGames.PlayGamesPlatform.DebugLogEnabled = true;
+        Assert.Single(Output(() => Host.Press(Find(menu, "Load"))).Split('\n'), line => line.Contains("read CloudSave"));
 
         Assert.Equal(2, SaveManager.GetLevelMedal(11));
         Assert.Equal(10, SaveManager.GetPlayTime());

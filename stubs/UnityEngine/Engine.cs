@@ -235,8 +235,7 @@ namespace UnityEngine
             Send("Update", true);
             foreach (var invoke in invokes.Where(i => i.at <= Time.time).ToList())
             {
-                invokes.Remove(invoke);
-                if (invoke.owner) Call(invoke.owner, invoke.method);
+                if (invokes.Remove(invoke) && invoke.owner) Call(invoke.owner, invoke.method);
             }
             foreach (Coroutine c in coroutines.ToList())
                 if (!c.done && c.startedFrame < frame && Time.time >= c.resumeAt && c.owner && c.owner.gameObject.activeInHierarchy) Step(c);

@@ -142,6 +142,7 @@ namespace UnityEngine
         internal float resumeAt;
         internal int startedFrame;
         internal bool done;
+        internal string name;
     }
 
     public class WaitForSeconds
@@ -155,12 +156,24 @@ namespace UnityEngine
         [NonSerialized] internal bool awoken, started;
 
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
-        public Coroutine StartCoroutine(string methodName, object value = null) =>
-            Engine.StartCoroutine(this, (IEnumerator)Engine.Method(GetType(), methodName)
+        public Coroutine StartCoroutine(string methodName, object value = null)
+        {
+            Coroutine coroutine = Engine.StartCoroutine(this, (IEnumerator)Engine.Method(GetType(), methodName)
                 .Invoke(this, value == null ? null : new[] { value }));
+            coroutine.name = methodName;
+            return coroutine;
+        }
+
+        /// <summary>Ends the coroutines of this behaviour started by that name.</summary>
+        public void StopCoroutine(string methodName)
+        {
+            foreach (Coroutine c in Engine.coroutines)
+                if (c.owner == this && c.name == methodName) c.done = true;
+        }
 
         /// <summary>Calls the method of that name after time seconds of scaled time.</summary>
         public void Invoke(string methodName, float time) => Engine.invokes.Add((this, methodName, Time.time + time));
+        public void CancelInvoke(string methodName) => Engine.invokes.RemoveAll(i => i.owner == this && i.method == methodName);
     }
 
     public class Transform : Component
