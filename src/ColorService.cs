@@ -24,8 +24,6 @@ public static class ColorService {
 
 	public static Color GetColor(int id)
 	{
-		Color returnColor = new Color(0,0,0);
-		
 		switch(id)
 		{
 		case 0:
@@ -42,7 +40,7 @@ public static class ColorService {
 			return red;
 		}
 		
-		return returnColor;
+		return new Color(0,0,0);
 	}
 
 

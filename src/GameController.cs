@@ -74,9 +74,8 @@ public class GameController : MonoBehaviour {
     /// </summary>
     private void EndCampaingOpenPanel() {
         Screenshot.MakeScreen();
-        int medal;
         int score = ScoreController.GetScore();
-        medal = MedalController.getReachedMedal(score);
+        int medal = MedalController.getReachedMedal(score);
         if (medal > 0) {
             SaveManager.ReleaseNextLevel(levelId);
         }

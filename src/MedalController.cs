@@ -21,7 +21,7 @@ public class MedalController : MonoBehaviour {
         int medalId = 0;
         // The highest threshold met wins. Example: bronze 100, silver 200, gold 300 and score 250
         // give 2.
-        for(int i=0;i<3; i++) {
+        for(int i=0;i<medalScores.Length; i++) {
             if(score >= medalScores[i]) {
                 medalId = i+1;
             }

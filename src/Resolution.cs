@@ -8,7 +8,7 @@ public class Resolution : MonoBehaviour {
 	void Start () {
 		myCamera=GetComponent<Camera>();
 
-		var currRatio = (float)Screen.width/(float)Screen.height;
+		var currRatio = (float)Screen.width/Screen.height;
 
 		if(currRatio < 1.8f && currRatio > 1.65f)
 		{

@@ -241,10 +241,8 @@ public class SaveFile{
 
 	public static void ReleaseNextLevel(int level)
 	{
-		int _stage=level;
-
-		int stageNumber= _stage /10;
-		int levelNumber = _stage %10;
+		int stageNumber= level /10;
+		int levelNumber = level %10;
 
 
 		if(levelNumber < 6)

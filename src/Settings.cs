@@ -17,7 +17,7 @@ public class Settings : MonoBehaviour {
 	Animator myAnimator;
 
 	void Awake () {
-		mainCameraMenu = GameObject.FindGameObjectWithTag("MainCameraMenu") as GameObject;
+		mainCameraMenu = GameObject.FindGameObjectWithTag("MainCameraMenu");
 		myAnimator = gameObject.GetComponent<Animator> ();
 	}
 	public void StartAnimation(){

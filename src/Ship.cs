@@ -74,15 +74,12 @@ public class Ship : MonoBehaviour {
 
 	private Vector3 CalculateVector(){
 		float vecX = dummyCollider.transform.position.x - transform.position.x;
-		float vecY = 0f;
 		float vecZ = dummyCollider.transform.position.z - transform.position.z;
-		Vector3 vecDirection = new Vector3 (vecX, vecY, vecZ);
-		return vecDirection;
+		return new Vector3 (vecX, 0f, vecZ);
 	}
 
 	private Quaternion AimRotation(){
-		Quaternion rot = Quaternion.LookRotation(CalculateVector());
-		return rot;
+		return Quaternion.LookRotation(CalculateVector());
 	}
 
 
@@ -211,8 +208,8 @@ public class Ship : MonoBehaviour {
 		MoneyController.GetMoney (scoreMoney);
 		ScoreController.PositivScore (score);
 		
-		Debug.Log (name + "Fragment" + (int)Random.Range (1, 4));
-		GameObject  frag = mytransform.GetChild ((int)Random.Range (3, 6)).gameObject;
+		Debug.Log (name + "Fragment" + Random.Range (1, 4));
+		GameObject  frag = mytransform.GetChild (Random.Range (3, 6)).gameObject;
 		frag.SetActive (true);
 		frag.GetComponent<Fragment> ().color = color;
 		frag.transform.parent = null;

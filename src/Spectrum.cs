@@ -12,8 +12,8 @@ public class Spectrum : MonoBehaviour {
 
 	void Awake(){
 		myAudio = GetComponent<AudioSource>();
-		coreLight = GameObject.FindGameObjectWithTag("MusicLight") as GameObject;
-		coreLight2 = GameObject.FindGameObjectWithTag("MusicLight2") as GameObject;
+		coreLight = GameObject.FindGameObjectWithTag("MusicLight");
+		coreLight2 = GameObject.FindGameObjectWithTag("MusicLight2");
 		deviceSampleRate = AudioSettings.outputSampleRate;
 		length = spectrum.Length-1;
 	}

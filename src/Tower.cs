@@ -95,8 +95,7 @@ public class Tower : MonoBehaviour
     {
         Vector3 pos = target.GetChild(0).position;
         Vector3 vectorToTarget = new Vector3(pos.x - transform.position.x, pos.y - transform.position.y, pos.z - transform.position.z);
-        Quaternion rot = Quaternion.LookRotation(vectorToTarget);
-        return rot;
+        return Quaternion.LookRotation(vectorToTarget);
 
     }
 

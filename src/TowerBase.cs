@@ -40,8 +40,7 @@ public class TowerBase : MonoBehaviour {
         if (actualTower == null)
         {
 			arrow.SetActive(false);
-			Vector3 towerPos = new Vector3(transform.position.x, transform.position.y, transform.position.z);
-			actualTower = Instantiate(tower, towerPos, transform.rotation) as GameObject;
+			actualTower = Instantiate(tower, transform.position, transform.rotation);
 			source.clip = buildDestroySounds[0];
 			source.Play();
 			actualTower.transform.parent = gameObject.transform;

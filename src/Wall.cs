@@ -42,7 +42,7 @@ public class Wall : MonoBehaviour
 		// get one of the wall fragments of the array
 		GameObject fragment = fragments[Random.Range(0,2)];
 
-		GameObject tempFrag = (GameObject) Instantiate (fragment);
+		GameObject tempFrag = Instantiate (fragment);
 		tempFrag.transform.position = fragment.transform.position;
 		tempFrag.transform.localScale = fragment.transform.localScale;
 		tempFrag.transform.rotation = fragment.transform.rotation;
