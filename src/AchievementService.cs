@@ -110,15 +110,15 @@ public static class AchievementService
 
 	private static int checkMedalsAtStage(int[] medals, int stage)
 	{
-		int returnCounter = 4;
+		int lowestMedal = 4;
 
 		for(int i = 0 ; i< stage*6;i++)
 		{
-			if(medals[i] < returnCounter)
+			if(medals[i] < lowestMedal)
 			{
-				returnCounter = medals[i];
+				lowestMedal = medals[i];
 			}
 		}
-		return returnCounter;
+		return lowestMedal;
 	}
 }

@@ -29,7 +29,7 @@ public class Fragment : MonoBehaviour {
     public float startFadeTime;
     public float deleteTime;
 
-    Renderer[] fragMats;
+    Renderer[] fragRenderers;
     bool baseColorset;
 
     void Awake() {
@@ -38,9 +38,9 @@ public class Fragment : MonoBehaviour {
     }
 
     void Start () {
-        fragMats = gameObject.transform.GetChild(0).GetComponentsInChildren<Renderer>();
+        fragRenderers = gameObject.transform.GetChild(0).GetComponentsInChildren<Renderer>();
 
-        foreach (Renderer rend in fragMats) {
+        foreach (Renderer rend in fragRenderers) {
             foreach (Material mat in rend.materials) {
                 // Reading rend.materials gives per-renderer copies whose names end in "
                 // (Instance)", so the names are matched with that suffix.
@@ -75,7 +75,7 @@ public class Fragment : MonoBehaviour {
         if (time > startFadeTime) {
             if (!fade) {
                 // The materials are swapped once, on the first frame after startFadeTime.
-                ChangeRenderMode(fragMats);
+                ChangeRenderMode(fragRenderers);
 
                 fade = true;
             }
@@ -83,7 +83,7 @@ public class Fragment : MonoBehaviour {
             tempColor1 = Color.Lerp(startColor1, fadeColor1, timer);
             tempColor2 = Color.Lerp(startColor2, fadeColor2, timer);
 
-            foreach (Renderer rend in fragMats) {
+            foreach (Renderer rend in fragRenderers) {
                 foreach (Material mat in rend.materials) {
                     if (mat.name == "breakColor (Instance)") {
                         mat.SetColor("_Color", tempColor1);
@@ -109,17 +109,17 @@ public class Fragment : MonoBehaviour {
     /// <summary>
     /// i indexes the slots of one renderer and is reset after each renderer.
     /// </summary>
-    void ChangeRenderMode(Renderer[] mats) {
+    void ChangeRenderMode(Renderer[] renderers) {
         int i = 0;
-        foreach(Renderer rend in mats) {
-            Material[] matx = new Material[rend.materials.Length];
+        foreach(Renderer rend in renderers) {
+            Material[] tempMats = new Material[rend.materials.Length];
 
             foreach (Material mat in rend.materials) {
                 if (mat.name == "maincolourship (Instance)") {
-                    matx[i] = breakMatColor;
+                    tempMats[i] = breakMatColor;
                 }
                 else {
-                    matx[i] = breakMat;
+                    tempMats[i] = breakMat;
                 }
                 i++;
             }
@@ -128,7 +128,7 @@ public class Fragment : MonoBehaviour {
 
             // The whole array must be assigned back. The materials getter hands out an array copy,
             // so writing into its elements would not stick.
-            rend.materials = matx;
+            rend.materials = tempMats;
         }
     }
 }

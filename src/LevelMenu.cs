@@ -30,15 +30,15 @@ public class LevelMenu : MonoBehaviour {
     /// </summary>
     void OpenLevels() {
 
-        int levelLength = SaveManager.GetActualLevel();
-        int del = levelLength / 10;
+        int actLevel = SaveManager.GetActualLevel();
+        int stageCount = actLevel / 10;
 
-        for(int i = 1; i <= del; i++) {
-            if (i != del) {
+        for(int i = 1; i <= stageCount; i++) {
+            if (i != stageCount) {
                 levels[i-1].OpenStages(6, i);
             }
             else {
-                levels[i - 1].OpenStages(levelLength % 10, i);
+                levels[i - 1].OpenStages(actLevel % 10, i);
             }
             
         }

@@ -6,7 +6,7 @@ using UnityEngine;
 public class LevelScroller : MonoBehaviour {
 
     public GameObject[] objects;
-    GameObject tempObject;
+    GameObject target;
     GameObject content;
 
     int closestDist;
@@ -42,14 +42,14 @@ public class LevelScroller : MonoBehaviour {
     private void LerpClosest() {
 
         // Eases content x toward the negated x of the target and keeps y.
-        content.GetComponent<RectTransform>().anchoredPosition = new Vector2(Mathf.Lerp(content.GetComponent<RectTransform>().anchoredPosition.x, (-1)*tempObject.GetComponent<RectTransform>().anchoredPosition.x, Time.deltaTime * 3), content.GetComponent<RectTransform>().anchoredPosition.y);
+        content.GetComponent<RectTransform>().anchoredPosition = new Vector2(Mathf.Lerp(content.GetComponent<RectTransform>().anchoredPosition.x, (-1)*target.GetComponent<RectTransform>().anchoredPosition.x, Time.deltaTime * 3), content.GetComponent<RectTransform>().anchoredPosition.y);
     }
 
     private void getClosest() {
 
         int distance = 0;
 
-        GameObject nurmaster = tempObject;
+        GameObject closest = target;
         closestDist = -1;
        
         foreach (GameObject obj in objects) {
@@ -60,15 +60,15 @@ public class LevelScroller : MonoBehaviour {
                 // The first run takes the nearest element outright. Later, only elements within
                 // 750 units that are not the current target qualify. With none, the target is
                 // kept.
-                if ((distance < 750 && tempObject != obj) || !firstRun) {
+                if ((distance < 750 && target != obj) || !firstRun) {
                     closestDist = distance;
-                    nurmaster = obj;
+                    closest = obj;
                 }
                
             }
         }
 
-        tempObject = nurmaster;
+        target = closest;
         firstRun = true;
         stop = false;
     }

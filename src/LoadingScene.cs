@@ -10,7 +10,7 @@ using UnityEngine.UI;
 /// </summary>
 public class LoadingScene : MonoBehaviour {
     int level;
-    int actualLevel;
+    int stage;
 
     AsyncOperation async;
 
@@ -33,8 +33,8 @@ public class LoadingScene : MonoBehaviour {
     void Start () {
         // level/10 is the stage, with 0 meaning endless. Level 23 gives stage 2, texts[2] and
         // scene "Level23".
-        actualLevel = level/10;
-        switch (actualLevel) {
+        stage = level/10;
+        switch (stage) {
             case 0:
                 texts[0].SetActive(true);
                 StartCoroutine("LoadEndless");

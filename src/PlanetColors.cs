@@ -5,15 +5,15 @@ public class PlanetColors : MonoBehaviour {
 	public Color32 mainColor;
 	public Color32 secondColor;
 
-	MeshRenderer[] mats;
+	MeshRenderer[] renderers;
 	// Use this for initialization
 	void Start () {
 		GetComponent<MeshRenderer>().material.SetColor("_Color",mainColor);
-		mats =transform.GetChild(0).GetComponentsInChildren<MeshRenderer>();
+		renderers =transform.GetChild(0).GetComponentsInChildren<MeshRenderer>();
 
-		foreach(MeshRenderer mat in mats)
+		foreach(MeshRenderer rend in renderers)
 		{
-			mat.material.SetColor("_Color",secondColor);
+			rend.material.SetColor("_Color",secondColor);
 		}
 	}
 }

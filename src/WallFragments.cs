@@ -17,16 +17,16 @@ public class WallFragments : MonoBehaviour
     private float timer;
 	public float startFadeTime;
 	public float deleteTime;
-	private Renderer[] fragMats;
+	private Renderer[] fragRenderers;
     private bool baseColorset, mainColorset;
 
 	void Start()
 	{
-        fragMats = gameObject.GetComponentsInChildren<Renderer>();
+        fragRenderers = gameObject.GetComponentsInChildren<Renderer>();
         
-        foreach (Renderer fragMat in fragMats)
+        foreach (Renderer rend in fragRenderers)
         {
-            Material[] mats = fragMat.materials;
+            Material[] mats = rend.materials;
             foreach (Material mat in mats)
             {
                 if (!mainColorset && mat.name == "MainColorWall (Instance)")
@@ -62,24 +62,24 @@ public class WallFragments : MonoBehaviour
 		{
 			if (!fade)
 			{
-				ChangeRenderMode(fragMats);
+				ChangeRenderMode(fragRenderers);
 				fade = true;
 			}
 
             tempColor1 = Color.Lerp(startColor1, fadeColor1, timer);
             tempColor2 = Color.Lerp(startColor2, fadeColor2, timer);
 
-            foreach (Renderer mat in fragMats)
+            foreach (Renderer rend in fragRenderers)
             {
-                foreach (Material temp in mat.materials)
+                foreach (Material mat in rend.materials)
                 {
-                    if (temp.name == "breakColor (Instance)")
+                    if (mat.name == "breakColor (Instance)")
                     {
-                        temp.SetColor("_Color", tempColor1);
+                        mat.SetColor("_Color", tempColor1);
                     }
                     else
                     {
-                        temp.SetColor("_Color", tempColor2);
+                        mat.SetColor("_Color", tempColor2);
                     }
                 }
             }
@@ -96,16 +96,16 @@ public class WallFragments : MonoBehaviour
     }
 
 
-    private void ChangeRenderMode(Renderer[] mats)
+    private void ChangeRenderMode(Renderer[] renderers)
     {
         int count = 0;
-        foreach (Renderer mat in mats)
+        foreach (Renderer rend in renderers)
         {
-            Material[] tempMats = new Material[mat.materials.Length];
+            Material[] tempMats = new Material[rend.materials.Length];
             //Change Materials to breakMat
-            foreach (Material tempMat in mat.materials)
+            foreach (Material mat in rend.materials)
             {
-                if (tempMat.name == "MainColorWall (Instance)")
+                if (mat.name == "MainColorWall (Instance)")
                 {
                     tempMats[count] = breakMatColor;
                 }
@@ -117,7 +117,7 @@ public class WallFragments : MonoBehaviour
             }
 
             count = 0;
-            mat.materials = tempMats;
+            rend.materials = tempMats;
         }
     }
 }

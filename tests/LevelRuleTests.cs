@@ -6,7 +6,7 @@ using UnityEngine.UI;
 using Xunit;
 using static LevelTests;
 
-/// <summary>The rules the level's jobs rest on: medals, life, the base's turn, the swipe and the money.</summary>
+/// <summary>The rules that a level rests on: medals, life, the base's turn, the swipe and the money.</summary>
 public class LevelRuleTests : GameTest
 {
     /// <summary>Level 11 whose base has that many turrets (a step of 360/turrets degrees).</summary>

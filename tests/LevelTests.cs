@@ -6,7 +6,7 @@ using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>Jobs 13 to 28, played in level 11 or the endless level as the example builds them.</summary>
+/// <summary>Playing level 11 or the endless level as the example builds them.</summary>
 public class LevelTests : GameTest
 {
     internal static string Money => MoneyController.moneyText.text;

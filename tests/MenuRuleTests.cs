@@ -5,7 +5,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-/// <summary>The rules the start-up and menu jobs rest on, and their error paths.</summary>
+/// <summary>The rules that start-up and the menus rest on, and their error paths.</summary>
 public class MenuRuleTests : MenuTest
 {
     [Fact]

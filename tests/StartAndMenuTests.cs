@@ -27,7 +27,7 @@ public abstract class MenuTest : GameTest
     }
 }
 
-/// <summary>Jobs 1 to 12 (7 is in SaveManagerTests), each along the player's path.</summary>
+/// <summary>Start-up and the menus, each along the player's path (the cloud save after a run is in SaveManagerTests).</summary>
 public class StartAndMenuTests : MenuTest
 {
     [Fact]
