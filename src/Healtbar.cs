@@ -9,7 +9,7 @@ public class Healtbar : MonoBehaviour {
 
     public HealthManager coreHealth;
 
-    Slider mySldier;
+    Slider mySlider;
     public Image fill;
     public Color warningColor;
 
@@ -20,7 +20,7 @@ public class Healtbar : MonoBehaviour {
     public float fillSpeed;
 
     void Awake() {
-        mySldier = GetComponent<Slider>();
+        mySlider = GetComponent<Slider>();
     }
 
     /// <summary>
@@ -28,7 +28,7 @@ public class Healtbar : MonoBehaviour {
     /// </summary>
     private void Start() {
         starthealth = coreHealth.life;
-        mySldier.maxValue = starthealth;
+        mySlider.maxValue = starthealth;
         // The bar fills from 0 over 1/fillSpeed seconds. Update tracking begins only after that.
         StartCoroutine("loadHealth");
     }
@@ -36,7 +36,7 @@ public class Healtbar : MonoBehaviour {
     void Update () {
         if (start) {
             // Eases toward the current life by a factor of deltaTime*2 each frame.
-            mySldier.value = Mathf.Lerp(mySldier.value, coreHealth.life, Time.deltaTime * 2f);
+            mySlider.value = Mathf.Lerp(mySlider.value, coreHealth.life, Time.deltaTime * 2f);
 
             // The warning colour is applied once, below 50 life, and never reverted.
             if (coreHealth.life < 50 && !colored) {
@@ -49,11 +49,11 @@ public class Healtbar : MonoBehaviour {
     IEnumerator loadHealth() {
         float time = 0;
         while (time < 1f) {
-            mySldier.value = Mathf.Lerp(0f, starthealth, time);
+            mySlider.value = Mathf.Lerp(0f, starthealth, time);
             time += Time.deltaTime * fillSpeed;
             yield return null;
         }
-        mySldier.value = starthealth;
+        mySlider.value = starthealth;
         start = true;
     }
 }
